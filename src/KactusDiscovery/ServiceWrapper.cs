@@ -1,0 +1,20 @@
+using System.ServiceModel;
+
+namespace KactusDiscovery
+{
+    //*****************************************************************************************
+    // Abre el canal WCF del contrato T hacia el servidor de aplicaciones valueA (host) : valueB (puerto)
+    public class ServiceWrapper<T>
+    {
+        public T Channel { get; private set; }
+
+        //*****************************************************************************************
+        public ServiceWrapper(string valueA, string valueB)
+        {
+            string servicio = typeof(T).Name.StartsWith("I") ? typeof(T).Name.Substring(1) : typeof(T).Name;
+            EndpointAddress direccion = new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + servicio);
+            ChannelFactory<T> fabrica = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), direccion);
+            Channel = fabrica.CreateChannel();
+        }
+    } // Class
+} // Namespace
