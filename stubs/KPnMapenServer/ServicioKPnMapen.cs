@@ -25,7 +25,7 @@ namespace KPnMapenServer
         public static ServiceHost Abrir(int puerto)
         {
             ServiceHost host = new ServiceHost(typeof(ServicioKPnMapen));
-            host.AddServiceEndpoint(typeof(IKPnMapenWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + puerto + "/KPnMapenWCF");
+            host.AddServiceEndpoint(typeof(IKPnMapenWCF), new NetTcpBinding(SecurityMode.Transport), "net.tcp://localhost:" + puerto + "/KPnMapenWCF");
             host.Open();
             return host;
         }
