@@ -25,7 +25,7 @@ namespace KPnMapenBD
         private IKPnMapenWCF com; // Usaremos nuestros söper métodos para la comunicación con el .Net WCF
         private object g_data_in, g_data_out;
         private string g_Txterror;
-        private string g_valueA, g_valueB;
+        private string g_servidor, g_puerto;
         string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         public KPnMapen()
         {
@@ -34,7 +34,7 @@ namespace KPnMapenBD
         //*****************************************************************************************
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
             if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
@@ -492,7 +492,7 @@ namespace KPnMapenBD
 
         public void Set_Appserver(string valueA, string valueB)
         {
-            g_valueA = valueA; g_valueB = valueB;
+            g_servidor = valueA; g_puerto = valueB;
             com = new ServiceWrapper<IKPnMapenWCF>(valueA, valueB).Channel;
 
         }
