@@ -22,7 +22,7 @@ namespace KPnMapenBD
     [ProgId("KPnMapenBD.KPnMapen")]
     public class KPnMapen : IKPnMapen, IAppServer, IDisposable
     {
-        private IKPnMapenWCF com; // Usaremos nuestros söper métodos para la comunicación con el .Net WCF
+        private IKPnMapenWCF com; // Usaremos nuestros súper métodos para la comunicación con el .Net WCF
         private object g_data_in, g_data_out;
         private string g_Txterror;
         private string g_servidor, g_puerto;
