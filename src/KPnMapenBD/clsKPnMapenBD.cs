@@ -75,10 +75,10 @@ namespace KPnMapenBD
         {
             if (CommandText == null) CommandText = "";
 
-            if ((Params is DBNull)) Params = "";
+            if (Params is DBNull) Params = "";
 
             object[] new_Params;
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
             {
                 new_Params = (object[])Params;
             }
@@ -271,13 +271,13 @@ namespace KPnMapenBD
             }
             catch (CommunicationException ex)
             {
-                p_data_out = (object)0;
+                p_data_out = 0;
                 p_txtError = ex.Message;
                 return 0; // Error de comunicacion                
             }
             catch (TimeoutException ex)
             {
-                p_data_out = (object)0;
+                p_data_out = 0;
                 p_txtError = ex.Message;
                 return 0; // Error de comunicacion                
             }
@@ -291,7 +291,7 @@ namespace KPnMapenBD
         {
 
             object[] DataIN;
-            if ((pDataIN is DBNull))
+            if (pDataIN is DBNull)
             {
                 DataIN = new object[1];
                 DataIN[0] = "";
@@ -406,8 +406,7 @@ namespace KPnMapenBD
             try
             {
                 object[] DataIN = (object[])pDataIN;
-                int retValue = com.GenerarRMT(DataIN);
-                return retValue;
+                return com.GenerarRMT(DataIN);
             }
             catch (FaultException ex)
             {
