@@ -252,7 +252,7 @@ namespace KPnMapenBD
             }
         }
 
-        #region  As_Methods
+        #region  IKPnMapen
         //*****************************************************************************************
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
         {
