@@ -3,15 +3,12 @@ using System.ServiceModel;
 
 using Midas;
 
-using System.DirectoryServices;
-
 using System.Runtime.InteropServices;
 
 
 using KPnMapenBD.ServiceReference;
 
 using KactusDiscovery;
-using Microsoft.Win32;
 
 namespace KPnMapenBD
 {
